@@ -228,9 +228,13 @@ public class JobTests
         SpectatorController[] crowd = Object.FindObjectsOfType<SpectatorController>();
         foreach (SpectatorController spectator in crowd)
             spectator.MaxTimeFrame = 0.0f;
-        string first = Play.Sprite(crowd[0].gameObject) + crowd[0].GetComponent<SpriteRenderer>().flipX;
-        Play.Wait(12.0f);
-        Assert.NotEqual(first, Play.Sprite(crowd[0].gameObject) + crowd[0].GetComponent<SpriteRenderer>().flipX);
+        var poses = new System.Collections.Generic.HashSet<string>();
+        for (int frame = 0; frame < 720; frame++)
+        {
+            Play.Wait(Play.Step);
+            poses.Add(Play.Sprite(crowd[0].gameObject) + crowd[0].GetComponent<SpriteRenderer>().flipX);
+        }
+        Assert.True(poses.Count > 1);
 
         // A cheer steps through the frames in order, one every 0.1 s, while the result shows.
         Play.UI.PlayExhibitionPressed();

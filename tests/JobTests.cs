@@ -27,7 +27,7 @@ public class JobTests
     {
         Play.Start();
         GameObject.Find("LanguageManager").GetComponent<LanguageManager>().SelectJapanase();
-        Assert.Equal("エキシビション", Play.Text(GameObject.Find("ExhibitionButton/Text") ?? Play.UI.MenuPanel.GetComponentsInChildren<Text>()[0].gameObject));
+        Assert.Equal("エキシビション", Play.UI.MenuPanel.GetComponentsInChildren<Text>()[0].text);
         Play.UI.SetupTournamentPanel();
         Assert.Equal("シーズン 1", Play.Text(Play.UI.SeasonTitleText));
 
@@ -197,7 +197,7 @@ public class JobTests
         Play.Start();
         Play.Gameplay.SelectCharacter(1);
         Play.Gameplay.SelectOpponent(2);
-        Assert.Equal("Player2-Move-Idle-0", Play.Sprite(GameObject.Find("Player1(Clone)/Sprite") ?? GameObject.Find("Player1(Clone)").GetComponentInChildren<SpriteRenderer>().gameObject));
+        Assert.Equal("Player2-Move-Idle-0", GameObject.Find("Player1(Clone)").GetComponentInChildren<SpriteRenderer>().sprite.name);
         Assert.Equal("Opponent3-Move-Idle-0", GameObject.Find("Opponent1(Clone)").GetComponentInChildren<SpriteRenderer>().sprite.name);
     }
 

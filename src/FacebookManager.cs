@@ -65,7 +65,7 @@ public class FacebookManager : MonoBehaviour
             var perms = new List<string>(){"public_profile", "email", "user_friends"};
             // The callback only logs the raw result, so a declined or cancelled login leaves
             // FB.IsLoggedIn false and nothing else changes.
-            FB.LogInWithPublishPermissions(perms, AuthCallback); 
+            FB.LogInWithReadPermissions(perms, AuthCallback); 
         }
     }
 
@@ -97,10 +97,11 @@ public class FacebookManager : MonoBehaviour
     public static List<object> DeserializeScores(string response)
     {
         var dict = Json.Deserialize(response) as Dictionary<string,object>;
-        // Replaced by TryGetValue, so a response without "data" returns an empty list.
+        // Replaced by TryGetValue, so a response that is not an object or has no "data" returns an
+        // empty list.
         object scoresh = new List<object>();
         var scores = new List<object>();
-        if (dict.TryGetValue("data", out scoresh))
+        if (dict != null && dict.TryGetValue("data", out scoresh))
             scores = (List<object>) scoresh;
 
         return scores;

@@ -69,7 +69,8 @@ public class GameUIManager : MonoBehaviour {
 	public void OpenChallengePanel(int country, int opponent)
 	{
 		// Set before SetupChallengePanel so a nonzero opponent is kept rather than replaced by the
-		// save slot.
+		// save slot. The country is set too, so that the opponent is not taken for another country's.
+		TournamentCountry = country;
 		TournamentOpponent = opponent;
 		SetupChallengePanel(country);
 		ChallengePanel.SetActive(true);
@@ -191,6 +192,9 @@ public class GameUIManager : MonoBehaviour {
 
 		// Numbers outside 0 to 5 leave the title text empty.
 		ChallengeTitle.GetComponent<TranslatorMulti>().UpdateTranslate(CountryString);
+		// Another country's opponent number does not carry over; its saved slot is used instead.
+		if(num != TournamentCountry)
+			TournamentOpponent = 0;
 		TournamentCountry = num;
 
 		// Settings for BACK and HOME Button

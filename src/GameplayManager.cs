@@ -151,7 +151,7 @@ public class GameplayManager : MonoBehaviour
 			CurrentScore = 0;
 			
 			ShuttleMoveSpeed = 0.8f;
-			Stage.GetComponent<SpriteRenderer>().sprite = StageBackgrounds[ Mathf.CeilToInt(Random.Range( 0, StageBackgrounds.Length-1 )) ];
+			Stage.GetComponent<SpriteRenderer>().sprite = StageBackgrounds[ Mathf.CeilToInt(Random.Range( 0, StageBackgrounds.Length )) ];
 		}
 		else if( CurrentMode == GameMode.Tournament )
 		{
@@ -224,7 +224,7 @@ public class GameplayManager : MonoBehaviour
 		//UI Text restart
 		if( CurrentMode == GameMode.Exhibition )
 		{
-			SelectOpponent( Random.Range( 0, OpponentPrefabs.Length-1 ) );
+			SelectOpponent( Random.Range( 0, OpponentPrefabs.Length ) );
 			
 			MatchTextLabel.GetComponent<TranslatorMulti>().UpdateTranslate( "HIGHSCORE " + Highscore );
 			ScoreLabel.GetComponent<Text>().text = "" + CurrentScore;
@@ -684,14 +684,14 @@ public class GameplayManager : MonoBehaviour
 			ShuttleMoveAlpha = 0.0f;
 			
 			//Play FX
-			int RandomAudio = (int) Random.Range( 0.0f, (float)HitSoundFx.Length );
+			int RandomAudio = Random.Range( 0, HitSoundFx.Length );
 			AudioFx.PlayOneShot( HitSoundFx[ RandomAudio ] );
 		}
 		else
 		{
 			// ShuttleMoveAlpha goes from 0 to just over 1 per flight. At the base speed of 0.8 a
 			// flight lasts about 1.25 s, and a smash adds 0.5 to the speed, so it takes 1 s.
-			float MoveSpeed = ShuttleMoveSpeed + (Shuttleball.GetComponent<ShuttleballController>().GetServeStyle() == ShuttleballController.ServeStyle.Smash ? 0.5f : 0.0f);
+			float MoveSpeed = ShuttleMoveSpeed + (Shuttleball.GetComponent<ShuttleballController>().GetServeStyle() == ShuttleballController.ServeStyle.Smash && !bPause ? 0.5f : 0.0f);
 		
 			//Update Shuttle Movement
 			ShuttleMoveAlpha += Time.deltaTime * MoveSpeed;

@@ -203,13 +203,13 @@ public class ShuttleballController : MonoBehaviour {
             float newT = ((T - 0.4f) * 100.0f) / 60.0f;
             BallScale = Mathf.Lerp(SmashBallMaxScale, BallMinScale, newT);
             ShadowScale = Mathf.Lerp(SmashShadowMinScale, ShadowMaxScale, newT);
-            BallDistnce = Mathf.Lerp(SmashBallMaxScale, 0.0f, newT);
+            BallDistnce = Mathf.Lerp(SmashBallMaxDistance, 0.0f, newT);
         }
         else
         {
             BallScale = SmashBallMaxScale;
             ShadowScale = SmashShadowMinScale;
-            BallDistnce = SmashBallMaxScale;
+            BallDistnce = SmashBallMaxDistance;
         }
 
         // The falling sprites show only after T 0.7; before that the in-flight pair is shown.
@@ -252,5 +252,7 @@ public class ShuttleballController : MonoBehaviour {
             Ball.GetComponent<SpriteRenderer>().sprite = ShuttleSprites[1];
         else
             Ball.GetComponent<SpriteRenderer>().sprite = ShuttleSprites[3];
+        if (!bResetToGround)
+            resetTime = 0.0f;                                                   // Next Reset Starts From The Top
     }
 }

@@ -50,7 +50,7 @@ public class SpectatorController : MonoBehaviour {
 
 
         GetComponent<SpriteRenderer>().flipX = bFlipX;
-        int RandSprite = (int)Random.Range(0.0f, spriteFrame.Length);                           // 1 random sprite
+        int RandSprite = Random.Range(0, spriteFrame.Length);                           // 1 random sprite
         GetComponent<SpriteRenderer>().sprite = spriteFrame[RandSprite];
         timeFrame = 0.0f;
         // The next pose comes after MaxTimeFrame plus up to 2 seconds; a MaxTimeFrame of 3 gives 3

@@ -74,6 +74,9 @@ public class JobTests
     public void ChallengePanelShowsOpponentsReversedAndSetsUpTheMatch()
     {
         Play.Start();
+        // Another country's opponent number does not carry over.
+        Play.Tournament.SetSaveSlot(0, 3);
+        Play.UI.SetupChallengePanel(0);
         Play.UI.SetupChallengePanel(1);
         GameObject[] slots = Play.UI.ChallengeSlots;
         Assert.Equal("CHINA", Play.Text(Play.UI.ChallengeTitle));
@@ -130,6 +133,19 @@ public class JobTests
         Play.Wait(1.1f);
         Assert.False(Play.Gameplay.ResumeCDLabel.activeSelf);
         Assert.NotEqual(paused, ball.transform.position);
+
+        // A smash stays put through the countdown too.
+        ShuttleballController shuttle = ball.GetComponent<ShuttleballController>();
+        do
+        {
+            Assert.True(Play.Hit());
+            Play.Wait(0.3f);
+        } while (shuttle.GetServeStyle() != ShuttleballController.ServeStyle.Smash);
+        Play.Gameplay.PauseGame();
+        paused = ball.transform.position;
+        Play.Gameplay.UnPauseGame();
+        Play.Wait(2.9f);
+        Assert.Equal(paused, ball.transform.position);
     }
 
     [Fact]
@@ -219,6 +235,11 @@ public class JobTests
         Assert.False(shuttle.bResetToGround);
         Assert.Equal(0.0f, shuttle.Ball.transform.localPosition.y);
         Assert.Equal("Shuttle-Fall-Toward", Play.Sprite(shuttle.Ball));
+
+        // A second drop starts from the top again.
+        shuttle.bResetToGround = true;
+        Play.Wait(0.1f);
+        Assert.True(shuttle.Ball.transform.localPosition.y > 0.0f);
     }
 
     [Fact]

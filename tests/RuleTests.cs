@@ -128,8 +128,8 @@ public class RuleTests
         {
             (ShuttleballController.ServeStyle.Low, 0.8f, 9.0f, 9.0f, 10.0f, "Shuttle-Fall-Toward"),
             (ShuttleballController.ServeStyle.High, 0.5f, 11.5f, 6.0f, 15.0f, "Shuttle-Rise-Toward"),
-            (ShuttleballController.ServeStyle.Smash, 0.7f, 10.0f, 7.5f, 7.5f, "Shuttle-Peak-Toward"),
-            (ShuttleballController.ServeStyle.Smash, 0.2f, 15.0f, 5.0f, 15.0f, "Shuttle-Peak-Toward"),
+            (ShuttleballController.ServeStyle.Smash, 0.7f, 10.0f, 7.5f, 12.5f, "Shuttle-Peak-Toward"),
+            (ShuttleballController.ServeStyle.Smash, 0.2f, 15.0f, 5.0f, 25.0f, "Shuttle-Peak-Toward"),
         };
         foreach (var (style, t, ball, shadow, height, sprite) in cases)
         {
@@ -145,7 +145,7 @@ public class RuleTests
         shuttle.SetServeStyle(ShuttleballController.ServeStyle.Normal);
         shuttle.transform.position = new Vector3(0, 50);
         shuttle.SetShuttleball(0.55f, false);
-        Assert.Equal(15.0f, shuttle.Ball.transform.localPosition.y, 3);
+        Assert.Equal(25.0f, shuttle.Ball.transform.localPosition.y, 3);
         Assert.Equal("Shuttle-Peak-Away", Play.Sprite(shuttle.Ball));
         Assert.Equal(3, shuttle.Ball.GetComponent<SpriteRenderer>().sortingOrder);
         shuttle.SetShuttleball(1.0f, false);

@@ -49,8 +49,25 @@ namespace Facebook.Unity
             Debug.Log("[Facebook] app activated");
         }
 
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
+        {
+            LogIn(permissions, callback, false);
+        }
+
         public static void LogInWithPublishPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
+            LogIn(permissions, callback, true);
+        }
+
+        // Publish permissions ("publish_...") and read permissions are asked for by separate logins;
+        // a login asking for the other kind is refused.
+        static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback, bool publish)
+        {
+            if (permissions.Any(permission => permission.StartsWith("publish_") != publish))
+            {
+                callback?.Invoke(Failure("Cannot ask for " + (publish ? "read" : "publish") + " permissions in a " + (publish ? "publish" : "read") + " login."));
+                return;
+            }
             onHideUnity?.Invoke(false);
             accessToken = new AccessToken(System.Guid.NewGuid().ToString("N"), UserId, permissions.ToList());
             onHideUnity?.Invoke(true);

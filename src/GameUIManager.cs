@@ -29,9 +29,9 @@ public class GameUIManager : MonoBehaviour {
 	int TournamentOpponent;
 	int TournamentCountry;
 
-	Component AdsManager;
-	Component GameplayManager;
-	Component TournamentManager;
+	AdsManager AdsManager;
+	GameplayManager GameplayManager;
+	TournamentManager TournamentManager;
 
 	// Use this for initialization
 	void Start () {
@@ -54,7 +54,7 @@ public class GameUIManager : MonoBehaviour {
 
 	public void BackMenu()
 	{
-		((AdsManager)AdsManager).CloseBanner();
+		AdsManager.CloseBanner();
 
 		MenuPanel.SetActive(true);
 		TournamentPanel.SetActive(false);
@@ -84,7 +84,7 @@ public class GameUIManager : MonoBehaviour {
 		// TournamentCountry indexes CongratCountryBG, so that array needs an entry for every
 		// country number passed to SetupChallengePanel.
 		CongratBG.GetComponent<Image>().sprite = CongratCountryBG[TournamentCountry];
-		((TournamentManager)TournamentManager).SetSaveSlot(TournamentCountry, 0);
+		TournamentManager.SetSaveSlot(TournamentCountry, 0);
 	}
 
 	public void PlayTournamentPressed()
@@ -93,7 +93,7 @@ public class GameUIManager : MonoBehaviour {
 		TournamentPanel.SetActive(false);
 		ChallengePanel.SetActive(false);
 
-		((GameplayManager)GameplayManager).StartNewMatch(global::GameplayManager.GameMode.Tournament);
+		GameplayManager.StartNewMatch(GameplayManager.GameMode.Tournament);
 	}
 
 	public void PlayExhibitionPressed()
@@ -102,17 +102,17 @@ public class GameUIManager : MonoBehaviour {
 		TournamentPanel.SetActive(false);
 		ChallengePanel.SetActive(false);
 
-		((GameplayManager)GameplayManager).StartNewMatch(global::GameplayManager.GameMode.Exhibition);
+		GameplayManager.StartNewMatch(GameplayManager.GameMode.Exhibition);
 	}
 
 	public void SetupTournamentPanel()
 	{
-		SeasonTitleText.GetComponent<TranslatorMulti>().UpdateTranslate("Season " + ((TournamentManager)TournamentManager).GetSeasonNum());
+		SeasonTitleText.GetComponent<TranslatorMulti>().UpdateTranslate("Season " + TournamentManager.GetSeasonNum());
 
 		for(int i = 0; i < CountryButton.Length; i++ )
 		{
 			// Buttons are zero-based but countries start at 1, so button 0 reflects country 1.
-			CountryButton[i].GetComponent<Button>().interactable = ((TournamentManager)TournamentManager).GetCountryUnlock(i + 1);
+			CountryButton[i].GetComponent<Button>().interactable = TournamentManager.GetCountryUnlock(i + 1);
 		}
 	}
 
@@ -127,7 +127,7 @@ public class GameUIManager : MonoBehaviour {
 		// if there is an opponent
 		for(int i = 0; i < ChallengeSlots.Length; i++)
 		{
-			string str = ((TournamentManager)TournamentManager).GetChallengeName(num, i);
+			string str = TournamentManager.GetChallengeName(num, i);
 			OpponentName[i] = str;
 
 			ChallengeSlots[i].SetActive(false);
@@ -140,7 +140,7 @@ public class GameUIManager : MonoBehaviour {
 			ChallengeSlots[i].GetComponent<Image>().sprite = ChallengeDeselected;
 		}
 
-		PlayerSaveSlot = ((TournamentManager)TournamentManager).GetSaveSlot(num);
+		PlayerSaveSlot = TournamentManager.GetSaveSlot(num);
 
 		int nCount = 0;
 		// Slots are filled from the highest index down while names go from the front, so opponent
@@ -211,8 +211,8 @@ public class GameUIManager : MonoBehaviour {
 		// opponent 0 the slot is 2. Opponent must lie between 0 and nTotalChallenge.
 		int clientNum = nTotalChallenge - TournamentOpponent;
 		ChallengeSlots[clientNum].GetComponent<Image>().sprite = ChallengeSelected;
-		((GameplayManager)GameplayManager).SetupTournamentMatch(num, TournamentOpponent, nTotalChallenge,
-		                                                        ((TournamentManager)TournamentManager).GetOpponentLevel(num, TournamentOpponent));
+		GameplayManager.SetupTournamentMatch(num, TournamentOpponent, nTotalChallenge,
+		                                     TournamentManager.GetOpponentLevel(num, TournamentOpponent));
 
 	}
 

@@ -77,10 +77,10 @@ public class GameplayManager : MonoBehaviour
 	private bool bWaitingMatch = true;
 	
 	//System
-	private Component AdsManager;
-	private Component GameUI;
-	private Component GameAnalytics;
-	private Component TournamentManager;
+	private AdsManager AdsManager;
+	private GameUIManager GameUI;
+	private AnalyticsManager GameAnalytics;
+	private TournamentManager TournamentManager;
 	
 	/// <summary>
 	/// Sets played and sets won in the current tournament series. Both are reset when the series
@@ -137,12 +137,12 @@ public class GameplayManager : MonoBehaviour
 		Stage.GetComponent<SpriteRenderer>().sprite = StageBackgrounds[ Country ];
 		// This uses the same curve as the exhibition score, keyed on opponent level. Level 30 or
 		// above gives the maximum speed of 2.8.
-		ShuttleMoveSpeed = 0.8f + Mathf.Min( 2.0f, ((float)OpponentLevel/30.0f) * 2.0f );
+		ShuttleMoveSpeed = 0.8f + Mathf.Min( 2.0f, (OpponentLevel/30.0f) * 2.0f );
 	}
 	
 	public void StartNewMatch( GameMode mode )
 	{
-		( AdsManager as AdsManager ).LoadInterstitial();
+		AdsManager.LoadInterstitial();
 	
 		CurrentMode = mode;
 		if( CurrentMode == GameMode.Exhibition )
@@ -151,7 +151,7 @@ public class GameplayManager : MonoBehaviour
 			CurrentScore = 0;
 			
 			ShuttleMoveSpeed = 0.8f;
-			Stage.GetComponent<SpriteRenderer>().sprite = StageBackgrounds[ Mathf.CeilToInt(Random.Range( 0, StageBackgrounds.Length )) ];
+			Stage.GetComponent<SpriteRenderer>().sprite = StageBackgrounds[ Random.Range( 0, StageBackgrounds.Length ) ];
 		}
 		else if( CurrentMode == GameMode.Tournament )
 		{
@@ -184,7 +184,7 @@ public class GameplayManager : MonoBehaviour
 	
 	void RestartMatch()
 	{
-		( AdsManager as AdsManager ).ShowBanner();
+		AdsManager.ShowBanner();
 		
 		// Alphas above 1.0 make the first update of each mover set up a new flight at once,
 		// instead of interpolating from stale positions.
@@ -262,7 +262,7 @@ public class GameplayManager : MonoBehaviour
 	
 	void StartGame()
 	{
-		( AdsManager as AdsManager ).CloseBanner();
+		AdsManager.CloseBanner();
 	
 		MatchStartPanel.SetActive( false );
 			
@@ -315,7 +315,7 @@ public class GameplayManager : MonoBehaviour
 		// The win or lose animation plays for 2 s before the result panel appears.
 		yield return new WaitForSeconds( 2.0f );
 		
-		( AdsManager as AdsManager ).ShowBanner();
+		AdsManager.ShowBanner();
 		
 		if( CurrentMode == GameMode.Exhibition )
 		{
@@ -330,7 +330,7 @@ public class GameplayManager : MonoBehaviour
 			ShareButton.SetActive( true );
 			
 			//GameAnalytics
-			( GameAnalytics as AnalyticsManager ).RecordExhibitionEnd( CurrentScore );
+			GameAnalytics.RecordExhibitionEnd( CurrentScore );
 		}
 		else if( CurrentMode == GameMode.Tournament )
 		{
@@ -375,10 +375,10 @@ public class GameplayManager : MonoBehaviour
 					PlayerPrefs.SetInt( "FinalUnlock", 1 );
 				}
 				
-				( AdsManager as AdsManager ).ShowInterstitial();
+				AdsManager.ShowInterstitial();
 				
 				//GameAnalytics
-				( GameAnalytics as AnalyticsManager ).RecordTournamentEnd( ( TournamentManager as TournamentManager ).GetSeasonNum(), CurTournamentCountry, CurOpponentSelect, WinCount );
+				GameAnalytics.RecordTournamentEnd( TournamentManager.GetSeasonNum(), CurTournamentCountry, CurOpponentSelect, WinCount );
 			}
 			else
 			{
@@ -451,11 +451,11 @@ public class GameplayManager : MonoBehaviour
 					if( CurOpponentSelect > MaxTournamentOpponent )
 					{
 						//Win the tournament
-						( GameUI as GameUIManager ).OpenCongratPanel();
+						GameUI.OpenCongratPanel();
 					}
 					else
 					{
-						( GameUI as GameUIManager ).OpenChallengePanel( CurTournamentCountry, CurOpponentSelect );
+						GameUI.OpenChallengePanel( CurTournamentCountry, CurOpponentSelect );
 					}
 					
 					MatchWinPanel.SetActive( false );
@@ -512,7 +512,7 @@ public class GameplayManager : MonoBehaviour
 			
 			// Speed grows with the score: 0.8 + min(2, score / 30 * 2). At a score of 15 it is
 			// 1.8, and from a score of 30 on it stays at 2.8.
-			ShuttleMoveSpeed = 0.8f + Mathf.Min( 2.0f, ((float)CurrentScore/30.0f) * 2.0f );
+			ShuttleMoveSpeed = 0.8f + Mathf.Min( 2.0f, (CurrentScore/30.0f) * 2.0f );
 		}
 		else if ( CurrentMode == GameMode.Tournament )
 		{
@@ -600,10 +600,7 @@ public class GameplayManager : MonoBehaviour
 			else
 			{
 				//Determine shot style by position
-				float t1 = RandomNum / 3; //0,1,2
-				float t2 = ShuttleToNum / 3;
-				
-				int TotalShuttleHeight = (int)t1 + (int)t2;
+				int TotalShuttleHeight = RandomNum / 3 + ShuttleToNum / 3; //0,1,2 each
 				if( TotalShuttleHeight == 0 )
 				{
 					///Bottom court is 0
@@ -848,7 +845,7 @@ public class GameplayManager : MonoBehaviour
 	//Set stage setting pause
 	public void PauseGame()
 	{
-		( AdsManager as AdsManager ).ShowBanner();
+		AdsManager.ShowBanner();
 	
 		bPause = true;
 		bTapped = false;
@@ -873,7 +870,7 @@ public class GameplayManager : MonoBehaviour
 	//Set stage setting for unpause
 	public void UnPauseGame()
 	{
-		( AdsManager as AdsManager ).CloseBanner();
+		AdsManager.CloseBanner();
 	
 		StartCoroutine( UnpauseCountdown() );
 	}

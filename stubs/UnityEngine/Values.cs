@@ -87,11 +87,6 @@ namespace UnityEngine
             t = t < 0.0f ? 0.0f : (t > 1.0f ? 1.0f : t);
             return a + (b - a) * t;
         }
-
-        public static int CeilToInt(float f)
-        {
-            return (int)System.Math.Ceiling(f);
-        }
     }
 
     public static class Random

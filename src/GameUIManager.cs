@@ -120,7 +120,7 @@ public class GameUIManager : MonoBehaviour {
 	{
 		// Starts at -1 so it ends as the index of the last named opponent; with three names it
 		// becomes 2.
-		int nTotalChallenge = -1;
+		int nLastChallenge = -1;
 		string[] OpponentName = new string[ChallengeSlots.Length];
 		int PlayerSaveSlot = -1;
 
@@ -134,7 +134,7 @@ public class GameUIManager : MonoBehaviour {
 
 			if(str != string.Empty)
 			{
-				nTotalChallenge ++;
+				nLastChallenge ++;
 			}
 
 			ChallengeSlots[i].GetComponent<Image>().sprite = ChallengeDeselected;
@@ -145,32 +145,32 @@ public class GameUIManager : MonoBehaviour {
 		int nCount = 0;
 		// Slots are filled from the highest index down while names go from the front, so opponent
 		// 0 sits in the last shown slot; with three names, slot 2 gets name 0.
-		for(int i = nTotalChallenge; i >= 0; i --)
+		for(int i = nLastChallenge; i >= 0; i --)
 		{
 			ChallengeSlots[i].SetActive(true);
 
-			Component[] tmpBtns = ChallengeSlots[i].GetComponentsInChildren<TranslatorMulti>();
-			foreach(TranslatorMulti tmpBtn in tmpBtns )
+			TranslatorMulti[] tmpTexts = ChallengeSlots[i].GetComponentsInChildren<TranslatorMulti>();
+			foreach(TranslatorMulti tmpText in tmpTexts )
 			{
-				if(tmpBtn.gameObject.name == "Name-Text")
+				if(tmpText.gameObject.name == "Name-Text")
 				{
-					tmpBtn.UpdateTranslate(OpponentName[nCount]);
+					tmpText.UpdateTranslate(OpponentName[nCount]);
 				}
 			}
 
-			Component[] tmpImgs = ChallengeSlots[i].GetComponentsInChildren<Image>();
-			foreach(Image tmpBtn in tmpImgs )
+			Image[] tmpImgs = ChallengeSlots[i].GetComponentsInChildren<Image>();
+			foreach(Image tmpImg in tmpImgs )
 			{
-				if(tmpBtn.gameObject.name == "Save-Image")
+				if(tmpImg.gameObject.name == "Save-Image")
 				{
 					// The save marker compares the opponent number nCount, not the slot index.
 					if(PlayerSaveSlot == nCount)
 					{
-						tmpBtn.gameObject.SetActive(true);
+						tmpImg.gameObject.SetActive(true);
 					}
 					else
 					{
-						tmpBtn.gameObject.SetActive(false);
+						tmpImg.gameObject.SetActive(false);
 					}
 				}
 			}
@@ -207,11 +207,11 @@ public class GameUIManager : MonoBehaviour {
 			TournamentOpponent = PlayerSaveSlot;
 		}
 
-		// Converts an opponent number to its reversed slot index; with nTotalChallenge 2 and
-		// opponent 0 the slot is 2. Opponent must lie between 0 and nTotalChallenge.
-		int clientNum = nTotalChallenge - TournamentOpponent;
-		ChallengeSlots[clientNum].GetComponent<Image>().sprite = ChallengeSelected;
-		GameplayManager.SetupTournamentMatch(num, TournamentOpponent, nTotalChallenge,
+		// Converts an opponent number to its reversed slot index; with nLastChallenge 2 and
+		// opponent 0 the slot is 2. Opponent must lie between 0 and nLastChallenge.
+		int slotNum = nLastChallenge - TournamentOpponent;
+		ChallengeSlots[slotNum].GetComponent<Image>().sprite = ChallengeSelected;
+		GameplayManager.SetupTournamentMatch(num, TournamentOpponent, nLastChallenge,
 		                                     TournamentManager.GetOpponentLevel(num, TournamentOpponent));
 
 	}

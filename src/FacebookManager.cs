@@ -97,12 +97,11 @@ public class FacebookManager : MonoBehaviour
     public static List<object> DeserializeScores(string response)
     {
         var dict = Json.Deserialize(response) as Dictionary<string,object>;
-        // Replaced by TryGetValue, so a response that is not an object or has no "data" returns an
-        // empty list.
-        object scoresh = new List<object>();
+        // A response that is not an object or has no "data" returns an empty list.
+        object data;
         var scores = new List<object>();
-        if (dict != null && dict.TryGetValue("data", out scoresh))
-            scores = (List<object>) scoresh;
+        if (dict != null && dict.TryGetValue("data", out data))
+            scores = (List<object>) data;
 
         return scores;
     }

@@ -181,11 +181,9 @@ public class ShuttleballController : MonoBehaviour {
         bTowardPlayer = TowardPlayer;
         // One straight climb over the whole flight with no fall: T 0.5 gives ball scale 11.5,
         // shadow 6, height 15.
-        float newT = T;
-
-        BallScale = Mathf.Lerp(BallMinScale, HighBallMaxScale, newT);
-        ShadowScale = Mathf.Lerp(ShadowMaxScale, HighShadowMinScale, newT);
-        BallDistnce = Mathf.Lerp(0.0f, HighBallMaxDistance, newT);
+        BallScale = Mathf.Lerp(BallMinScale, HighBallMaxScale, T);
+        ShadowScale = Mathf.Lerp(ShadowMaxScale, HighShadowMinScale, T);
+        BallDistnce = Mathf.Lerp(0.0f, HighBallMaxDistance, T);
         if (TowardPlayer)
             Ball.GetComponent<SpriteRenderer>().sprite = ShuttleSprites[2];
         else

@@ -42,8 +42,7 @@ public class TournamentManager : MonoBehaviour {
 
     void CreateNewSave()
     {
-        int season = 1;
-        PlayerPrefs.SetInt("Season", season);
+        PlayerPrefs.SetInt("Season", 1);
 
         for (int n=0; n<TournamentSeasonInfos.Length; n++)                                      // How many Sesaon
         {
